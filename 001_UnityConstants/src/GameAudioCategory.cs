@@ -1,0 +1,7 @@
+/// <summary>
+/// Categories let playback treat gunshots, explosions and unpitched sounds differently.
+/// </summary>
+public enum GameAudioCategory
+{
+    Normal, GunShot, Explosion, NoPitch
+}
