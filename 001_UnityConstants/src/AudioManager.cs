@@ -7,7 +7,7 @@ using UnityEngine.Audio;
 /// <summary>
 /// Crossfades background music across a ring of sources and plays pooled sound effects by category.
 /// </summary>
-public class AudioManager : TalteBex.CacheBehaviour
+public class AudioManager : TalteBex.CacheBehaviourInstance<AudioManager>
 {
 	public AudioSource[] sourcesBGM;
 	public PoolList sfxNormal;

@@ -1,6 +1,7 @@
 using TalteBex;
 using UnityEngine;
 using DG.Tweening;
+using Sequence = DG.Tweening.Sequence;
 
 public class GameInterface : CacheBehaviour {
     [SerializeField]

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Sequence = DG.Tweening.Sequence;
 using System;
 using TalteBex;
 

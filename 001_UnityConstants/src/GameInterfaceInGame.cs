@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using Sequence = DG.Tweening.Sequence;
 using System;
 using TalteBex;
 

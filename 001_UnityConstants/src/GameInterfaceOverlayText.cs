@@ -15,6 +15,8 @@ public class GameInterfaceOverlayText : GameInterface
 	private	Vector3										cachePlayer;
 	private	Transform									cacheTrans;
 
+	public static GameInterfaceOverlayText Instance { get { return Singleton<GameInterfaceOverlayText>.Instance; } }
+
 	private void Awake()
 	{
 		Singleton<GameInterfaceOverlayText>.Instance = this;

@@ -2,6 +2,7 @@ using UnityEngine;
 using TalteBex;
 using System.Collections;
 using DG.Tweening;
+using Sequence = DG.Tweening.Sequence;
 
 /// <summary>
 /// Drives the ending: the plane bursts in explosions while falling, time slows for the credits,
@@ -56,7 +57,7 @@ public class GameSceneEnding : CacheBehaviour
         Coroutine explode = StartCoroutine(BeginExplode());
         Coroutine fall = StartCoroutine(BeginFall());
         yield return explode;
-        Singleton<AudioManager>.Instance.Play(largeExplode, playerTransform.position);
+        Singleton<AudioManager>.Instance.Play(largeExplode, playerTransform.position, GameAudioCategory.Explosion);
         yield return new WaitForSeconds(0.2f);
         // Slow motion at one tenth speed; WaitForSeconds and DOTween's default updates are scaled,
         // so the credit timings below run ten times slower in real time until timeScale is set

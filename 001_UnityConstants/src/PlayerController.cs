@@ -369,11 +369,11 @@ public class PlayerController : EntityPlayer
                 if (weak.IsWeakSpot)
                 {
                     playerWeapon.Hit();
-                    PlaySound(audioClips[2]);
+                    PlaySound(audioClips[2], 0);
                 }
                 else
                 {
-                    PlaySound(audioClips[1]);
+                    PlaySound(audioClips[1], 0);
                 }
             }
             return new BulletHitPoint(playerWeapon.currentWeapon.front.position, raycastHit.point, raycastHit.normal, weak, true);

@@ -358,7 +358,7 @@ public class SequenceStage2 : SequenceData
             {
                 // The machine gun drop carries its own WeaponStat, and the values differ between
                 // nodes. The weapon is removed again by this node's last action.
-                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 110));
+                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 110, 0));
             };
         }, false);
         _seq.sequences[3].Add(0f, delegate
@@ -1012,7 +1012,7 @@ public class SequenceStage2 : SequenceData
             var soldier = SpawnSodierSphere(_seq.listNodeAI[1]);
             soldier.onDead += delegate
             {
-                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 100));
+                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 100, 0));
             };
         }, false);
         _seq.sequences[2].Add(0f, delegate
@@ -1292,7 +1292,7 @@ public class SequenceStage2 : SequenceData
             var soldier = SpawnSodierSniper(_seq.listNodeAI[5]);
             soldier.onDead += delegate
             {
-                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 160));
+                SpawnItemMachineGun(soldier.transform.position, new WeaponStat(15.0f, 160, 0));
             };
         }, false);
         // action 6

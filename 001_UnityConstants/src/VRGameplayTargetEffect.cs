@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class VRGameplayTargetEffect : TalteBex.CacheBehaviour
+public class VRGameplayTargetEffect : TalteBex.CacheBehaviourInstance<VRGameplayTargetEffect>
 {
 
     [SerializeField] private PoolList pool;
