@@ -69,9 +69,6 @@ namespace UnityEngine
                 up.Add(_key);
         }
 
-        /// <summary>
-        /// Puts one finger down at _position, or lifts it when _position is null.
-        /// </summary>
         internal static void SetTouch(Vector2? _position)
         {
             touchList.Clear();

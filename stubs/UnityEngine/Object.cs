@@ -209,7 +209,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo _field)
         {
-            if (_field.IsInitOnly || _field.IsNotSerialized || !IsSerializedType(_field.FieldType))
+            if (_field.IsInitOnly || _field.IsDefined(typeof(NonSerializedAttribute)) || !IsSerializedType(_field.FieldType))
                 return false;
             return _field.IsPublic || _field.IsDefined(typeof(SerializeField), true) || _field.DeclaringType.Assembly == typeof(Object).Assembly;
         }
