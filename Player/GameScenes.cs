@@ -16,6 +16,16 @@ public static partial class GameScenes
     {
         { "Initialize", Initialize },
         { "MainMenu", MainMenu },
+        { "IntroMission", IntroMission },
+        { "IntroStory", IntroStory },
+        { "Credits", Credits },
+        { "CoreGame", CoreGame },
+        { "Stage01Scene", Stage01Scene },
+        { "Stage02Scene", Stage02Scene },
+        { "Stage03Scene", Stage03Scene },
+        { "Stage04Scene", Stage04Scene },
+        { "EndingScene", EndingScene },
+        { "GameOver", GameOver },
     };
 
     public static void Register()
