@@ -36,14 +36,14 @@ public sealed class Play
     }
 
     /// <summary>
-    /// An empty scene of the engine alone, loaded, for the rules that need frames and no game
-    /// scene.
+    /// A scene of the engine alone, with what _build makes, loaded, for the rules that need
+    /// frames and no game scene.
     /// </summary>
-    public static void EmptyScene()
+    public static void EmptyScene(Action _build = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
         Engine.Reset();
-        Engine.RegisterScene("Empty", 0, () => { });
+        Engine.RegisterScene("Empty", 0, _build ?? (() => { }));
         SceneManager.LoadScene(0);
         Engine.Frame();
     }

@@ -13,6 +13,11 @@ public class BoundArea : TalteBex.CacheBehaviour
 	
 	[HideInInspector]
 	public Bounds boundArea;
+
+	private void Update()
+	{
+		boundArea = new Bounds(transform.position, size);
+	}
 	
 	public bool IsActive
 	{

@@ -20,6 +20,17 @@ public class VRConsole : TalteBex.CacheBehaviourInstance<VRConsole>
     [SerializeField]
     int logLength = 16;
 
+    void OnEnable()
+    {
+        if (isTrackFromConsole)
+            Application.logMessageReceived += HandleLog;
+    }
+
+    void OnDisable()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     public void Log(string _log)
     {
         // The buffer is created on first write, so logging works before any explicit setup.
