@@ -135,7 +135,7 @@ public static partial class GameScenes
             Build.Button("Start", root.transform, new Vector3(0f, 0.3f, 0f), menu.OnButtonStart),
             Build.Button("Configuration", root.transform, new Vector3(0f, 0f, 0f), menu.OnButtonConfiguration),
             Build.Button("Credits", root.transform, new Vector3(0f, -0.3f, 0f), menu.OnButtonCredits));
-        GameObject story = Build.Object("Story", root.transform, new Vector3(1f, 0f, 0f));
+        GameObject story = Build.Object("StoryPanel", root.transform, new Vector3(1f, 0f, 0f));
         var groupStory = story.AddComponent<CanvasGroup>();
         groupStory.alpha = 0f;
         Build.Set(menu, "groupStory", groupStory);
@@ -143,6 +143,7 @@ public static partial class GameScenes
         {
             Build.Button("NewGame", story.transform, new Vector3(0f, 0.3f, 0f), menu.OnButtonNewGame),
             Build.Button("Missions", story.transform, new Vector3(0f, -0.3f, 0f), menu.OnButtonStageSelect),
+            Build.Button("Story", story.transform, new Vector3(0f, -0.6f, 0f), () => scene.GoToScene("IntroStory")),
         });
         VRUserInterface buttonContinue = Build.Button("Continue", story.transform, Vector3.zero, menu.OnButtonContinue);
         Build.Set(menu, "buttonContinue", buttonContinue);
@@ -178,7 +179,11 @@ public static partial class GameScenes
         buttons.AddRange(others);
         Panel(config, configRoot, configRoot.AddComponent<CanvasGroup>(), buttons.ToArray());
         foreach (string sprite in new[] { "spriteBGMOn", "spriteBGMOff", "spriteSFXOn", "spriteSFXOff" })
-            Build.Set(config, sprite, Build.Object(sprite.Substring(6), configRoot.transform));
+        {
+            GameObject icon = Build.Object(sprite.Substring(6), configRoot.transform);
+            icon.AddComponent<Text>().text = sprite.Substring(6, 3) + " " + sprite.Substring(9).ToLower();
+            Build.Set(config, sprite, icon);
+        }
     }
 
     static VRUserInterface ConfigButton(GameInterfaceConfiguration _config, Transform _root, string _name, string _field, UnityEngine.Events.UnityAction _onTap, float _x, float _y)

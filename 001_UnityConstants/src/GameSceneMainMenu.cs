@@ -30,15 +30,14 @@ public class GameSceneMainMenu : CacheBehaviour
         UnityEngine.VR.VRSettings.renderScale = renderscale;
         yield return null;
         saveData = GameplayStatManager.LoadData();
-        // Loading the profile is expected to create the CardboardOptionController; the loop
-        // retries each frame until it exists, and the audio options below rely on the loaded
-        // profile.
+        // Waits for the scene's CardboardOptionController, then loads the saved profile and
+        // applies it; the audio options below rely on the loaded profile.
         while (Singleton<CardboardOptionController>.Instance == null)
         {
-            optionManager.LoadProfile();
-            Singleton<CardboardOptionController>.Instance.RefreshSettings();
             yield return null;
         }
+        optionManager.LoadProfile();
+        Singleton<CardboardOptionController>.Instance.RefreshSettings();
         Singleton<AudioManager>.Instance.UpdateOption();
         Singleton<AudioManager>.Instance.PlayNewBGM(audioBGM);
         Singleton<VRCamera>.Instance.fading.FadeOut(1.0f, delegate 

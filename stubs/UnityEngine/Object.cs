@@ -187,6 +187,7 @@ namespace UnityEngine
                 if (c is Behaviour b)
                     ((Behaviour)copy).enabledValue = b.enabledValue;
                 go.Attach(copy);
+                Engine.ComponentAdded(copy);
                 _map[c] = copy;
             }
             foreach (Transform child in _source.transform)
