@@ -229,7 +229,7 @@ public static partial class GameScenes
     {
         return Build.Prefab("CannonShell", root =>
         {
-            var shell = Projectile<EntityEnemyCannon>(root, "CannonShell", 30f, WeaponType.Explosion, EnemyExplodeMask, 2, true);
+            var shell = Projectile<EntityEnemyCannon>(root, "CannonShell", 10f, WeaponType.Explosion, EnemyExplodeMask, 2, true);
             Build.Set(shell, "collideMask", (LayerMask)EnemyProjectileMask);
         });
     }

@@ -25,6 +25,9 @@ public static partial class GameScenes
         manager.player = player;
         manager.gameplayStat = manager.gameObject.AddComponent<GameplayStatManager>();
         manager.bulletTime = Build.Add<BulletTimeManager>("BulletTime");
+        // Off until a bullet time starts it, as it turns itself off when one ends; left on, its
+        // first Update would set the time scale back to 1 under the pause.
+        manager.bulletTime.enabled = false;
         manager.bulletTrail = Trails();
         Entities();
         Build.Set(Build.Add<ArrowEffectManager>("ArrowEffectManager"), "arrows", MakePool("Arrows", null, Arrow(), 6));
@@ -145,7 +148,11 @@ public static partial class GameScenes
         trails.enemyBunkerExplode = MakePool("EnemyBunkerExplosion", t, burst, 2, true);
         trails.enemyDead = MakePool("EnemyDead", t, Spark("EnemyDead"), 4, true);
         trails.explosionMissile = MakePool("ExplosionMissile", t, Spark("Explosion"), 4, true);
-        trails.customParticle = new[] { Build.Add<ParticleSystem>("CustomParticle0", t).gameObject, Build.Add<ParticleSystem>("CustomParticle1", t).gameObject };
+        // The bosses' own effects: the big blast of a boss's death, the laser trail, the crash of
+        // a helicopter or the plane, and the healing beam.
+        trails.customParticle = new GameObject[4];
+        for (int i = 0; i < trails.customParticle.Length; i++)
+            trails.customParticle[i] = Build.Add<ParticleSystem>("CustomParticle" + i, t).gameObject;
         return trails;
     }
 
@@ -166,67 +173,11 @@ public static partial class GameScenes
         entities.poolSoldierSphere = MakePool("SoldierSphere", t, SoldierSphere(), 6);
         entities.poolSoldierRobot = MakePool("SoldierRobot", t, SoldierRobot(), 7);
         entities.poolItem = MakePool("Item", t, Item(), 4);
-        entities.poolMissileRocket = MakePool("MissileRocket", t, Missile(), 6);
-        entities.poolCannon = MakePool("Cannon", t, CannonShell(), 3);
+        // The bosses' shells and missiles: a cannon volley of four, a volley of five missiles from
+        // each of two helicopters, all in the air at once.
+        entities.poolMissileRocket = MakePool("MissileRocket", t, Missile(), 10);
+        entities.poolCannon = MakePool("Cannon", t, CannonShell(), 8);
         entities.poolSphereHoming = MakePool("SphereHoming", t, HomingSphere(), 4);
-    }
-
-    /// <summary>
-    /// The panels placed in front of the player by GameSceneGameplay.MoveUI: the warning banner,
-    /// the tutorial's overlay text, and the pause, continue and result panels with their buttons.
-    /// </summary>
-    static void Panels(Transform _root)
-    {
-        var inGame = Build.Add<GameInterfaceInGame>("InGameInterface", _root);
-        GameObject warning = Build.Object("Warning", inGame.transform, new Vector3(0f, 1f, 3f));
-        warning.AddComponent<Text>().text = "WARNING";
-        Build.Set(inGame, "rootWarning", warning);
-        Build.Set(inGame, "groupWarning", warning.AddComponent<CanvasGroup>());
-        warning.SetActive(false);
-
-        var overlay = Build.Add<GameInterfaceOverlayText>("OverlayInterface", _root);
-        GameObject overlayRoot = Build.Object("Overlay", overlay.transform);
-        var typo = overlayRoot.AddComponent<TextAnimationTypo>();
-        Build.Set(typo, "text", Build.Object("OverlayText", overlayRoot.transform).AddComponent<Text>());
-        Build.Set(typo, "playOnAwake", false);
-        typo.speed = 0.02f;
-        overlayRoot.SetActive(false);
-        Build.Set(overlay, "root", overlayRoot);
-        Build.Set(overlay, "rootTransform", overlayRoot.transform);
-        Build.Set(overlay, "typo", typo);
-        Build.Set(overlay, "size", 0.05f);
-
-        var pause = Build.Add<GameInterfacePause>("PauseInterface", _root);
-        GameObject pauseRoot = Build.Object("Pause", pause.transform, new Vector3(0f, 0f, 3f));
-        pauseRoot.SetActive(false);
-        Panel(pause, pauseRoot, pauseRoot.AddComponent<CanvasGroup>(),
-            Build.Button("Resume", pauseRoot.transform, new Vector3(0f, 0.3f, 0f), pause.OnButtonResume),
-            Build.Button("Exit", pauseRoot.transform, new Vector3(0f, -0.3f, 0f), pause.OnButtonExit));
-
-        var resume = Build.Add<GameInterfaceContinue>("ContinueInterface", _root);
-        GameObject resumeRoot = Build.Object("Continue", resume.transform, new Vector3(0f, 0f, 3f));
-        resumeRoot.SetActive(false);
-        Panel(resume, resumeRoot, resumeRoot.AddComponent<CanvasGroup>(),
-            HoldButton("ContinueYes", resumeRoot.transform, new Vector3(0f, 0.3f, 0f), resume.OnButtonContinueHold),
-            HoldButton("ContinueNo", resumeRoot.transform, new Vector3(0f, -0.3f, 0f), resume.OnButtonExitHold));
-
-        var result = Build.Add<GameInterfaceResultStage>("ResultInterface", _root);
-        GameObject resultRoot = Build.Object("Result", result.transform, new Vector3(0f, 0f, 3f));
-        resultRoot.SetActive(false);
-        Panel(result, resultRoot, resultRoot.AddComponent<CanvasGroup>(),
-            HoldButton("Next", resultRoot.transform, new Vector3(0f, -0.9f, 0f), result.OnButtonNextHold));
-        string[] texts = { "textPlayTime", "textPlayerScore", "textPlayerHit", "textKillStreak", "textFinalScore", "textRank" };
-        for (int i = 0; i < texts.Length; i++)
-            Build.Set(result, texts[i], Build.Object(texts[i].Substring(4), resultRoot.transform, new Vector3(0f, 0.75f - 0.25f * i, 0f)).AddComponent<Text>());
-    }
-
-    static VRUserInterface HoldButton(string _name, Transform _parent, Vector3 _position, UnityAction _onHold)
-    {
-        VRUserInterface button = Build.Button(_name, _parent, _position, () => { });
-        button.hold = true;
-        button.OnHold = new UnityEvent();
-        button.OnHold.AddListener(_onHold);
-        return button;
     }
 
     /// <summary>
@@ -367,6 +318,9 @@ public static partial class GameScenes
         init.nextSceneName = _next;
         init.pathStage = "Stages/Stage0" + _stage;
         init.pathStageEntity = "Stages/Stage0" + _stage + "Entity";
+        init.BGMGameplay = new AudioClip { name = "Stage0" + _stage + "Music" };
+        init.BGMBoss = new AudioClip { name = "BossMusic" };
+        init.BGMFanfare = new AudioClip { name = "Fanfare" };
         GameObject floor = Build.Object("Floor", null, new Vector3(0f, -0.5f, 0f), Layers.Floor);
         floor.AddComponent<BoxCollider>().size = new Vector3(500f, 1f, 500f);
     }

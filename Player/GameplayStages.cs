@@ -120,6 +120,7 @@ public static partial class GameScenes
             }
             for (int s = 0; s + 1 < aiNodes.Length; s++)
                 Link(manager.stageSequences[s], manager.stageSequences[s + 1]);
+            BossPaths(_stage, manager.stageSequences);
             manager.activeNodePlayer = manager.stageSequences[0].listNodePlayer[0];
         });
     }
@@ -241,7 +242,8 @@ public static partial class GameScenes
 
     /// <summary>
     /// The StageCustomEntity of a stage: stage 1's tutorial barrel in front of the first node,
-    /// the bosses' entities as inactive templates, and the bosses' beam and bomb positions.
+    /// the bosses' prefabs its boss waves copy, the napalm decoys and bombs the helicopters use
+    /// where they stand, and the bosses' positions.
     /// </summary>
     static GameObject StageEntities(int _stage)
     {
@@ -251,39 +253,36 @@ public static partial class GameScenes
             switch (_stage)
             {
                 case 1:
-                    custom.customEntity = new EntityBase[] { Template<EntitySphere>(root, "BossSphere"), null, Barrel(root) };
+                    custom.customEntity = new EntityBase[] { Prefab<EntitySphere>(BossSphere()), null, Barrel(root) };
                     break;
                 case 2:
-                    custom.customEntity = new EntityBase[] { null, null, Template<EntityBossTank>(root, "BossTank") };
+                    custom.customEntity = new EntityBase[] { null, null, Prefab<EntityBossTank>(BossTank()) };
                     break;
                 case 3:
-                    custom.customEntity = new EntityBase[] { Template<EntityBossDroneHelicop>(root, "BossHelicopter"), Template<EntityDecoy>(root, "Decoy"), Template<EntityNaplamBomb>(root, "Napalm") };
+                    custom.customEntity = new EntityBase[] { Prefab<EntityBossDroneHelicop>(BossHelicopter()), Decoy(root), Napalm(root) };
                     break;
                 default:
                     custom.customEntity = new EntityBase[]
                     {
-                        Template<EntityBossDronePlane>(root, "BossPlane"), Template<EntitySphereHealer>(root, "SphereHealer"), Template<EntitySphereAttacker>(root, "SphereAttacker"),
-                        Template<EntitySphere>(root, "BossSphere"), Template<EntityBossTank>(root, "BossTank"), Template<EntityBossDroneHelicop>(root, "BossHelicopter"),
-                        Template<EntityDecoy>(root, "Decoy"), Template<EntityNaplamBomb>(root, "Napalm"), Template<EntityDecoy>(root, "Decoy"), Template<EntityNaplamBomb>(root, "Napalm"),
+                        Prefab<EntityBossDronePlane>(BossPlane()), Prefab<EntitySphereHealer>(SphereHealer()), Prefab<EntitySphereAttacker>(SphereAttacker()),
+                        Prefab<EntitySphere>(BossSphere()), Prefab<EntityBossTank>(BossTank()), Prefab<EntityBossDroneHelicop>(BossHelicopter()),
+                        Decoy(root), Napalm(root), Decoy(root), Napalm(root),
                     };
                     break;
             }
-            int positions = _stage == 4 ? 5 : _stage == 2 ? 0 : 2;
-            custom.customPosition = new Transform[positions];
-            int bossSequence = _stage == 1 ? 7 : _stage == 3 ? 26 : 10;
-            for (int i = 0; i < positions; i++)
-                custom.customPosition[i] = Build.Object("Position" + i, root.transform, SequencePosition(_stage, bossSequence) + new Vector3(-8f + 4f * i, 2f, 20f)).transform;
+            Vector3[] positions = BossPositions(_stage);
+            custom.customPosition = new Transform[positions.Length];
+            for (int i = 0; i < positions.Length; i++)
+                custom.customPosition[i] = Build.Object("Position" + i, root.transform, positions[i]).transform;
         });
     }
 
     /// <summary>
-    /// A boss entity left inactive, for the stage's boss waves to copy.
+    /// The entity of a boss prefab, which a custom entity slot refers to as the inspector would.
     /// </summary>
-    static EntityBase Template<T>(GameObject _root, string _name) where T : EntityBase
+    static EntityBase Prefab<T>(GameObject _prefab) where T : EntityBase
     {
-        GameObject go = Build.Object(_name, _root.transform, Vector3.zero, Layers.Enemy);
-        go.SetActive(false);
-        return go.AddComponent<T>();
+        return _prefab.GetComponent<T>();
     }
 
     /// <summary>

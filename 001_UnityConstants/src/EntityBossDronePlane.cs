@@ -145,6 +145,9 @@ public class EntityBossDronePlane : EntityEnemy, IEntitySequence
 			{
 				if (stat.Health == 0f)
 					break;
+				// A frame passes before each attack, so that while the player is dead, when every
+				// attack ends at once, this loop waits instead of spinning.
+				yield return null;
 				if (stat.HealthPercent > 0.9f)
 				{
 					taskShootBullet.ChargeTime = 1f;

@@ -137,7 +137,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy || ((1 << go.layer) & _layerMask) == 0)
+                if (((1 << go.layer) & _layerMask) == 0 || !go.activeInHierarchy)
                     continue;
                 foreach (Component c in go.components)
                 {
