@@ -21,7 +21,7 @@ namespace UnityEngine
                 foreach (GameObject go in Engine.SceneObjects())
                 {
                     Camera cam = go.GetComponent<Camera>();
-                    if (cam != null && cam.isActiveAndEnabled && go.CompareTag("MainCamera"))
+                    if (cam != null && cam.enabled && go.tag == "MainCamera")
                         return cam;
                 }
                 return null;

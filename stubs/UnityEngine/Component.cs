@@ -18,40 +18,14 @@ namespace UnityEngine
             get { return owner.transform; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type _type)
-        {
-            return owner.GetComponent(_type);
-        }
-
-        public T GetComponentInChildren<T>(bool _includeInactive = false)
-        {
-            return owner.GetComponentInChildren<T>(_includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool _includeInactive = false)
-        {
-            return owner.GetComponentsInChildren<T>(_includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        public bool CompareTag(string _tag)
-        {
-            return owner.CompareTag(_tag);
         }
     }
 
@@ -69,11 +43,6 @@ namespace UnityEngine
                 enabledValue = value;
                 Engine.EnabledChanged(this);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && owner != null && owner.activeInHierarchy; }
         }
     }
 

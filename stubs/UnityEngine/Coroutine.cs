@@ -23,11 +23,6 @@ namespace UnityEngine
     {
         internal bool done;
         internal bool additive;
-
-        public bool isDone
-        {
-            get { return done; }
-        }
     }
 
     /// <summary>
@@ -117,7 +112,7 @@ namespace UnityEngine
             if (waitingFor is Coroutine)
                 return false;
             if (waitingFor is AsyncOperation op)
-                return op.isDone;
+                return op.done;
             return Time.frameCount > yieldFrame;
         }
 

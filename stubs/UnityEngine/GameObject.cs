@@ -42,11 +42,6 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public bool activeSelf
-        {
-            get { return activeSelfValue; }
-        }
-
         public bool activeInHierarchy
         {
             get
@@ -65,11 +60,6 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             activeSelfValue = _value;
             Engine.ActiveChanged(this, wasActive);
-        }
-
-        public bool CompareTag(string _tag)
-        {
-            return tag == _tag;
         }
 
         internal void Attach(Component _component)
@@ -96,7 +86,7 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(Type _type)
+        internal Component GetComponent(Type _type)
         {
             foreach (Component c in components)
             {
@@ -104,12 +94,6 @@ namespace UnityEngine
                     return c;
             }
             return null;
-        }
-
-        public T GetComponentInChildren<T>(bool _includeInactive = false)
-        {
-            T[] found = GetComponentsInChildren<T>(_includeInactive);
-            return found.Length > 0 ? found[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool _includeInactive = false)

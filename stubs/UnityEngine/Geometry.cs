@@ -3,85 +3,59 @@ using System;
 
 namespace UnityEngine
 {
-    // Axis-aligned box kept as a centre and half-size.
+    /// <summary>
+    /// A box along the axes, from its centre and size.
+    /// </summary>
     [Serializable]
     public struct Bounds
     {
-        Vector3 m_Center;
-        Vector3 m_Extents;
+        public Vector3 center;
+        public Vector3 size;
 
-        public Bounds(Vector3 center, Vector3 size)
+        public Bounds(Vector3 _center, Vector3 _size)
         {
-            m_Center = center;
-            m_Extents = size * 0.5f;
-        }
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
-        }
-
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-            set { m_Extents = value; }
+            center = _center;
+            size = _size;
         }
 
         public Vector3 min
         {
-            get { return m_Center - m_Extents; }
+            get { return center - size * 0.5f; }
         }
 
         public Vector3 max
         {
-            get { return m_Center + m_Extents; }
+            get { return center + size * 0.5f; }
         }
 
-        // True when the point is inside the box or on its surface.
-        public bool Contains(Vector3 point)
+        /// <summary>
+        /// True when the point is inside the box or on its faces.
+        /// </summary>
+        public bool Contains(Vector3 _point)
         {
             Vector3 low = min;
             Vector3 high = max;
-            return point.x >= low.x && point.x <= high.x
-                && point.y >= low.y && point.y <= high.y
-                && point.z >= low.z && point.z <= high.z;
+            return _point.x >= low.x && _point.x <= high.x && _point.y >= low.y && _point.y <= high.y && _point.z >= low.z && _point.z <= high.z;
         }
     }
 
+    /// <summary>
+    /// A half line from its origin; the direction is kept normalized.
+    /// </summary>
     public struct Ray
     {
-        Vector3 m_Origin;
-        Vector3 m_Direction;
+        public Vector3 origin;
+        public Vector3 direction;
 
-        // The direction is stored normalized.
-        public Ray(Vector3 origin, Vector3 direction)
+        public Ray(Vector3 _origin, Vector3 _direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            origin = _origin;
+            direction = _direction.normalized;
         }
 
-        public Vector3 origin
+        public Vector3 GetPoint(float _distance)
         {
-            get { return m_Origin; }
-            set { m_Origin = value; }
-        }
-
-        public Vector3 direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value.normalized; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
+            return origin + direction * _distance;
         }
     }
 }

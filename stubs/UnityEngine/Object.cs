@@ -85,7 +85,7 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object FindObjectOfType(Type _type)
+        static Object FindObjectOfType(Type _type)
         {
             foreach (GameObject go in Engine.SceneObjects())
             {
@@ -100,12 +100,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static void DontDestroyOnLoad(Object _target)
-        {
-            GameObject go = _target is Component c ? c.gameObject : _target as GameObject;
-            go.transform.root.gameObject.scene = Engine.DontDestroyScene;
         }
 
         public static T Instantiate<T>(T _original) where T : Object

@@ -23,16 +23,6 @@ namespace UnityEngine
             get { return parentValue == null ? this : parentValue.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int _index)
-        {
-            return children[_index];
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(children).GetEnumerator();
@@ -94,7 +84,7 @@ namespace UnityEngine
             set { localScaleValue = value; }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); }
         }
@@ -129,29 +119,19 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 TransformPoint(Vector3 _position)
+        internal Vector3 TransformPoint(Vector3 _position)
         {
             return position + rotation * Vector3.Scale(lossyScale, _position);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 _position)
+        internal Vector3 InverseTransformPoint(Vector3 _position)
         {
             Vector3 local = Quaternion.Inverse(rotation) * (_position - position);
             Vector3 scale = lossyScale;
             return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
         }
 
-        public Vector3 TransformDirection(Vector3 _direction)
+        internal Vector3 TransformDirection(Vector3 _direction)
         {
             return rotation * _direction;
         }
@@ -178,14 +158,9 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(direction, _worldUp);
         }
 
-        public void Rotate(Vector3 _eulers)
-        {
-            localRotation = localRotationValue * Quaternion.Euler(_eulers);
-        }
-
         public void Rotate(float _x, float _y, float _z)
         {
-            Rotate(new Vector3(_x, _y, _z));
+            localRotation = localRotationValue * Quaternion.Euler(_x, _y, _z);
         }
 
         public void Rotate(Vector3 _axis, float _angle)
