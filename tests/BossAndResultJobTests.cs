@@ -362,6 +362,8 @@ public class BossAndResultJobTests
         Assert.Contains("Text Ammo: 10/-", back);
         Assert.Contains("Text Shoot: Shoot", back);
         Assert.Null(Live<EntityBossDronePlane>());
+        Assert.Contains("Text Resume: Resume", Run(play, "press Escape", "wait 1", "show"));
+        Run(play, "touch Resume");
         Assert.Contains("Text Warning: WARNING", Run(play, "wait 1", "show"));
         Assert.Contains("Aim BossPlaneBody", Run(play, "wait 6", "show"));
         Assert.Equal(1, Game.gameplayStat.currentStat.PlayerDeathCount);

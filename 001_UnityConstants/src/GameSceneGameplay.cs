@@ -140,7 +140,7 @@ public class GameSceneGameplay : CacheBehaviour
         {
             if (Singleton<AndroidButtonManager>.Instance)
             {
-                Singleton<AndroidButtonManager>.Instance.SetBackButton(ShowContinue);
+                Singleton<AndroidButtonManager>.Instance.SetBackButton(ShowPause);
             }
         });
         Singleton<VRCamera>.Instance.fading.FadeIn(1.0f, delegate 
