@@ -77,6 +77,11 @@ public class MenuJobTests
         Assert.Contains("Text Interact: E", shown);
         Assert.Contains("Text BGMOff: BGM off", shown);
         Assert.DoesNotContain("Aim Cardboard ", shown);
+        // Default applies and redraws the defaults' mode and sound.
+        shown = play.Run("look Default", "press Mouse0", "wait 1", "show");
+        Assert.Contains("Text BGMOn: BGM on", shown);
+        Assert.Contains("Aim Cardboard ", shown);
+        Assert.DoesNotContain("Aim PhoneScreen ", shown);
         InitialOptions();
     }
 

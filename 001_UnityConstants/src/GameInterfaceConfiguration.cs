@@ -416,14 +416,18 @@ public class GameInterfaceConfiguration : GameInterface
 	}
 
 	/// <summary>
-	/// Resets bindings to defaults and saves. Only key labels are redrawn, so controller and sound
-	/// widgets keep showing their previous state even if the defaults change them.
+	/// Resets bindings to defaults and saves. The defaults' controller mode and sound are applied
+	/// and every widget is redrawn.
 	/// </summary>
 	public void OnButtonSetupDefault()
 	{
 		uiSound.Play();
 		scene.optionManager.LoadDefaultProfile();
 		LoadButtonSettings();
+		Singleton<CardboardOptionController>.Instance.RefreshSettings();
+		LoadControllerSettings();
+		LoadSoundSettings();
+		Singleton<AudioManager>.Instance.UpdateOption();
 		scene.optionManager.SaveProfile();
 	}
 
