@@ -75,7 +75,7 @@ public static partial class GameScenes
         var blastGun = Gun<WeaponBlastGun>("BlastGun", weapons.transform, 2, WeaponType.Piercing);
         Build.Set(blastGun, "chargeParticle", Build.Add<ParticleSystem>("Charge", blastGun.front));
         playerWeapon.BlastGun = new PlayerWeaponSettings { weapon = blastGun };
-        playerWeapon.MachineGun = new PlayerWeaponSettings { weapon = Gun<WeaponMachineGun>("MachineGun", weapons.transform, 1, WeaponType.Bullet) };
+        playerWeapon.MachineGun = new PlayerWeaponSettings { weapon = Gun<WeaponMachineGun>("MachineGun", weapons.transform, 1, WeaponType.Bullet | WeaponType.Piercing) };
 
         var hit = Build.Add<PlayerHitListener>("HitListener", player.duckTransform);
         hit.hitListener = Build.Object("Direction", hit.transform, new Vector3(0f, 0f, 1f)).transform;

@@ -207,8 +207,18 @@ public class BossAndResultJobTests
             play = Fight(4, 6);
             var miniTank = Live<EntityBossTank>();
             Assert.Contains("Aim RobotBody", Run(play, "wait 2", "show"));
-            Arm(play, 0f, 20, true);
-            Rockets(play, "BossTankBody", () => miniTank.stat.Health == 0f);
+            // Its robot minions drop machine guns, whose rounds pierce it; the pistol kills the
+            // minions, and a duck reloads it.
+            PlayerWeapon weapons = Player.playerWeapon;
+            for (int i = 0; i < 200 && miniTank.stat.Health > 0f; i++)
+            {
+                if (weapons.currentWeapon == weapons.MachineGun.weapon)
+                    Burst(play, "BossTankBody", () => weapons.currentWeapon != weapons.MachineGun.weapon || weapons.MachineGun.weapon.IsOutOfAmmo() || miniTank.stat.Health == 0f);
+                else if (Shows(play, "Aim Item"))
+                    Run(play, "look Item", "press Mouse0", "wait 0.3");
+                else
+                    Run(play, "look RobotHead", "press Mouse0", "wait 0.3", "look RobotHead", "press Mouse0", "hold Mouse0 1");
+            }
             Assert.True(Duck(play, () => miniTank == null));
 
             play = Fight(4, 7);
