@@ -27,11 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceID;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
