@@ -379,10 +379,18 @@ public class BossAndResultJobTests
         Assert.Equal(1, Game.gameplayStat.currentStat.PlayerDeathCount);
         Assert.Equal(start, Game.gameplayStat.currentStat.startTime);
 
+        // The second death comes while the pistol shoots and reloads; after Continue it fires again.
+        for (int i = 0; i < 90 && !Player.IsDead; i++)
+            Run(play, "touch Shoot", "wait 0.1", "touch Reload", "wait 0.1");
+        Run(play, "wait 3", "touch ContinueYes");
+        for (int i = 0; i < 30 && Player.IsDead; i++)
+            Run(play, "wait 0.1");
+        Assert.Contains("Text Ammo: 9/-", Run(play, "touch Shoot", "wait 0.3", "show"));
+
         for (int i = 0; i < 90 && !Player.IsDead; i++)
             Run(play, "wait 1");
         Run(play, "wait 3");
-        Assert.Equal(2, Game.gameplayStat.currentStat.PlayerDeathCount);
+        Assert.Equal(3, Game.gameplayStat.currentStat.PlayerDeathCount);
         Assert.Contains("Loaded scene MainMenu", Run(play, "touch ContinueNo", "wait 2"));
     }
 }

@@ -122,6 +122,7 @@ public class PlayerWeapon : CacheBehaviour
     {
         gameObject.SetActive(true);
         this.currentShakeAmount = aimProperty.min;
+        this.currentWeapon.ForceStopWeaponAction();
     }
 
     public void DeactiveWeapon()
