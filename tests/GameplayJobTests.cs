@@ -136,6 +136,12 @@ public class GameplayJobTests
         Assert.Equal(1f, Time.timeScale);
         Singleton<AudioManager>.Instance.mixer.GetFloat("SFXPitch", out pitch);
         Assert.Equal(1f, pitch);
+
+        // A boss's missile left to land hurts the standing player with its blast.
+        play = Stage(1);
+        StageBaseEntity.Instance.LaunchRocketMissileBoss(Player.transform.position + new Vector3(0f, 0f, 10f), Quaternion.LookRotation(-Vector3.forward), Player.duckTransform);
+        Run(play, "wait 2");
+        Assert.True(Player.stat.Health < 100f);
     }
 
     [Fact]

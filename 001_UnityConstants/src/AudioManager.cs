@@ -85,6 +85,7 @@ public class AudioManager : TalteBex.CacheBehaviourInstance<AudioManager>
 			coroutineFadeBGM = StartCoroutine(FadeSwitchBGM(_fadeDuration));
 		}
 		else {
+			if(coroutineFadeBGM != null) StopCoroutine(coroutineFadeBGM);
 			sourcesBGM[fadeInBGMID].volume = 0f;
 			sourcesBGM[fadeOutBGMID].Stop();
 			sourcesBGM[fadeInBGMID].volume = 1f * maxVolume;

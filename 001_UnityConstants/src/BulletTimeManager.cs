@@ -39,7 +39,8 @@ public class BulletTimeManager : MonoBehaviour
 		// Each activation must be matched by one DeactiveBulletTimeObject, because slow motion
 		// stops once the count returns to zero.
 		BulletTimeCount++;
-		TimeScale(0.5f, _durationUnscaled);
+		// A zero duration has no time limit: slow motion lasts until the owner releases it.
+		TimeScale(0.5f, _durationUnscaled > 0f ? _durationUnscaled : float.PositiveInfinity);
 	}
 	
 	public void DeactiveBulletTimeObject(IEntityTimeScaled _entity)
@@ -47,6 +48,7 @@ public class BulletTimeManager : MonoBehaviour
 		RemoveTimeScaleObject(_entity);
 		BulletTimeCount--;
 		if(BulletTimeCount == 0) {
+			timeScaleDuration = 0f;
 			StopTimeScale();
 		}
 	}

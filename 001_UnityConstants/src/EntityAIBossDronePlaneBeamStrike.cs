@@ -79,6 +79,7 @@ public class EntityAIBossDronePlaneBeamStrike : EntityAI
             // start aiming raycast
             entityPlane.PlaySound(entityPlane.audioClips[5], 1);
             entityPlane.PlaySound(entityPlane.audioClips[2], 2);
+            particle.Play();
             // Tilts the muzzle downward by a fixed angle so the beam strikes the ground below the
             // plane as it moves.
             weapon.front.localRotation = new Quaternion(0.2588191f, 0f, 0f, 0.9659258f);
@@ -111,7 +112,7 @@ public class EntityAIBossDronePlaneBeamStrike : EntityAI
             else
             {
                 weapon.ray.SetLength(100f);
-                particle.transform.position = weapon.front.forward * 100f;
+                particle.transform.position = weapon.front.position + weapon.front.forward * 100f;
             }
             // lastWeaponHit is compared against the player's RPG weapon, so only that weapon
             // interrupts the strike.
@@ -124,8 +125,10 @@ public class EntityAIBossDronePlaneBeamStrike : EntityAI
                     particle.Stop();
                     weapon.muzzle.Stop();
                     weapon.ray.Hide();
-                    // This early exit skips EndEvade and does not wait for or stop the movement
-                    // coroutine co, which keeps running.
+                    player.EndEvade();
+                    // The movement coroutine co is stopped too, so it does not run into the next
+                    // step.
+                    entityPlane.StopCoroutine(co);
                     yield break;
                 }
             }

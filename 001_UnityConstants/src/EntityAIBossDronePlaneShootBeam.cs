@@ -136,8 +136,7 @@ public class EntityAIBossDronePlaneShootBeam : EntityAI
                 else
                 {
                     weapon.ray.SetLength(100f);
-                    // Direction times 100 is placed relative to the world origin, not the muzzle.
-                    particle.transform.position = weapon.front.forward * 100f;
+                    particle.transform.position = weapon.front.position + weapon.front.forward * 100f;
                 }
                 yield return null;
             }

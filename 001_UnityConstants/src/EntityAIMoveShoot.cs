@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs a move and, while it goes on, starts shots every 1 to 2 seconds whenever the move type is
-/// Walk.
+/// Walk and the last shot has ended.
 /// </summary>
 public class EntityAIMoveShoot : EntityAI
 {
@@ -30,7 +30,7 @@ public class EntityAIMoveShoot : EntityAI
 		do {
 			yield return new WaitForSeconds(Random.Range(1f, 2f));
 			
-			if(aiMove.MoveType == EntityAIRunToNodePath.AIMoveType.Walk)
+			if(aiMove.MoveType == EntityAIRunToNodePath.AIMoveType.Walk && isShootDone)
 			{
 				isShootDone = false;
 				entity.StartCoroutine(ExecuteParallelAI(aiShoot, (x) => isShootDone = x));

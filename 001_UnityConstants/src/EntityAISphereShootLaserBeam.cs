@@ -150,7 +150,7 @@ public class EntityAISphereShootLaserBeam : EntityAI
             else
             {
                 weapon.ray.SetLength(100f);
-                particle.transform.position = weapon.front.forward * 100f;
+                particle.transform.position = weapon.front.position + weapon.front.forward * 100f;
             }
             yield return null;
         }

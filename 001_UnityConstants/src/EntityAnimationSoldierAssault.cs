@@ -91,6 +91,7 @@ public class EntityAnimationSoldierAssault : CacheBehaviour
 	public void PlayRevive()
 	{
 		anim.SetBool("Death", false);
+		aimik.solver.SetIKPositionWeight(1);
 	}
 
 	public void PlayHit()

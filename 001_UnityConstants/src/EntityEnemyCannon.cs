@@ -65,6 +65,7 @@ public class EntityEnemyCannon : EntityExplosion, IEntityTimeScaled, IEntityTarg
         if (delay < 0f)
         {
             Explode(true);
+            return;
         }
         // The raycast covers exactly this frame's step so a fast shell cannot pass through thin
         // colliders; the move happens before the explosion, so the blast happens one step on.

@@ -71,6 +71,7 @@ public class EntityEnemyRPG : EntityExplosion, IEntityTimeScaled, IEntityTargeta
         if (delay < 0f)
         {
             Explode(true);
+            return;
         }
         // The raycast covers this frame's step; a hit explodes after moving, so the blast happens
         // slightly past the surface.

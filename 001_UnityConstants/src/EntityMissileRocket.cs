@@ -79,6 +79,7 @@ public class EntityMissileRocket : EntityExplosion, IEntityTimeScaled, IEntityTa
 
     public override void Explode(bool _dealDamage)
     {
+        radius = EntityMissileRocket.EXPLODE_RADIUS;
         GameplayManager.Instance.bulletTrail.ExplosionMissile(transform.position);
         if (_dealDamage)
         {

@@ -52,10 +52,12 @@ public class EntityPlayerRPG : EntityExplosion
         speed += ACCELERATION * Time.deltaTime;
         delay -= Time.deltaTime;
         length = speed * Time.deltaTime;
-        // The timeout explodes the rocket but does not return, so this frame still casts and
-        // moves.
+        // The timeout explodes the rocket and ends this frame's step.
         if (delay < 0f)
+        {
             Explode(true);
+            return;
+        }
         ray = new Ray(transform.position, transform.forward);
         // The cast covers exactly this frame's step, so a fast rocket cannot pass through a thin
         // collider between frames.

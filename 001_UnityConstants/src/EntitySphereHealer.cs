@@ -58,9 +58,10 @@ public class EntitySphereHealer : EntityEnemy, IEntitySequence {
         targetEntity.OnEntityDamage(damageOnDestroy);
         StopAI();
         StopTask();
-        // Channel 1 is the one the beam loop starts in the healing task; stopping it here cuts
-        // that sound if the sphere dies while beaming.
+        // Channels 1 and 2 are the ones the beam starts in the healing task, 2 with its loop;
+        // stopping them here cuts those sounds if the sphere dies while beaming.
         StopSound(1);
+        StopSound(2);
         // Beam visuals are stopped explicitly because StopTask ends the healing coroutine before
         // its own cleanup lines run.
         laserBeamTrail.Stop();

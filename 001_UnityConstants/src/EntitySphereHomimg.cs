@@ -19,14 +19,14 @@ public class EntitySphereHomimg : EntityExplosion, IEntityTimeScaled, IEntityTar
     }
 
     /// <summary>
-    /// Stat is reset on every launch so a reused sphere starts at full health; any running flight
-    /// is stopped first.
+    /// Stat is reset on every launch so a reused sphere starts at full health; any running flight,
+    /// with its launch and move steps, is stopped first.
     /// </summary>
     public void Launch(Vector3 _from, Vector3 _to, Transform _target) {
         stat = DefaultEntityStat();
         transform.LookAt(_target.position, Vector3.up);
         if(coroutine != null) {
-            StopCoroutine(coroutine);
+            StopAllCoroutines();
         }
         coroutine = StartCoroutine(Routine(_from, _to, _target));
     }
@@ -71,7 +71,7 @@ public class EntitySphereHomimg : EntityExplosion, IEntityTimeScaled, IEntityTar
         base.DealDamage(_entity, _weapon, _damageMultiplier);
         if (IsDead) {
             if (coroutine != null) {
-                StopCoroutine(coroutine);
+                StopAllCoroutines();
             }
             Explode(false);
         }

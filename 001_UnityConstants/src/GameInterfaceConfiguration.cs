@@ -96,8 +96,9 @@ public class GameInterfaceConfiguration : GameInterface
 		group.alpha = 0f;
 		root.SetActive(true);
 		SetButton(false);
-		// A new sequence replaces the reference without stopping any earlier one, so a Show during
-		// a running Hide leaves both tweens writing alpha.
+		// An earlier sequence, such as a running Hide, is stopped so it cannot fade this Show out.
+		if (uiSequence != null)
+			uiSequence.Kill();
 		uiSequence = DOTween.Sequence();
 		uiSequence.Append(DOTween.To(x =>
 		{

@@ -31,7 +31,7 @@ public class GameInterfaceInGame : GameInterface
 	/// <summary>
 	/// Runs for 5 s: fade in over 1 s; from 0.5 s the light sweeps from x -170 to 170 while fading
 	/// in for 0.5 s and out for 0.5 s; the panel fades out from 4 s and is hidden at 5 s. A new
-	/// trigger resets alpha and position but does not stop an earlier sequence.
+	/// trigger resets alpha and position and stops an earlier sequence.
 	/// </summary>
 	public void TriggerWarning(Action _callback = null)
 	{
@@ -41,6 +41,8 @@ public class GameInterfaceInGame : GameInterface
 		transformWarningLight.localPosition = new Vector3(-170f, 0f, 0f);
 		uiSoundWarning.Play();
 
+		if (uiSequenceWarning != null)
+			uiSequenceWarning.Kill();
 		uiSequenceWarning = DOTween.Sequence();
 		uiSequenceWarning.Insert(0f, DOTween.To(x =>
 		{

@@ -35,6 +35,8 @@ public class GameInterfaceStoryTeller : GameInterface {
         index = 0;
         typo.onFinish = OnTypoFinish;
         typo.Play(lores[0]);
+        if (seq != null)
+            seq.Kill();
         buttonNext.IsActive = false;
         groupButtonNext.alpha = 0.0f;
     }
@@ -67,6 +69,8 @@ public class GameInterfaceStoryTeller : GameInterface {
     public void ShowNextButton()
     {
         groupButtonNext.alpha = 0.0f;
+        if (seq != null)
+            seq.Kill();
         seq = DOTween.Sequence();
         // The button stays inactive while fading in, so it can't be pressed half-visible.
         buttonNext.IsActive = false;
@@ -82,6 +86,8 @@ public class GameInterfaceStoryTeller : GameInterface {
     public void HideNextButton()
     {
         groupButtonNext.alpha = 1.0f;
+        if (seq != null)
+            seq.Kill();
         seq = DOTween.Sequence();
         buttonNext.IsActive = false;
 

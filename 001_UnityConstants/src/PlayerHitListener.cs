@@ -16,7 +16,7 @@ public class PlayerHitListener : MonoBehaviour {
 
     Camera cam;
     Vector3 scale;
-    float length = -1.0f;
+    float length = 0.0f;
 
     public void Show(float _damage) {
 

@@ -3,12 +3,13 @@ using UnityEngine;
 public class Ratio : MonoBehaviour
 {
     /// <summary>
-    /// Set when the component is constructed, so later screen resizes are not reflected.
+    /// Set at Start, so later screen resizes are not reflected.
     /// </summary>
-    Vector2 ratio = CalculateMath.FindRatio(Screen.width, Screen.height);
+    Vector2 ratio;
 
     void Start()
     {
+        ratio = CalculateMath.FindRatio(Screen.width, Screen.height);
         Debug.Log("screen : " + Screen.width + " : " + Screen.height);
         Debug.Log("Find ratio : " + ratio);
     }

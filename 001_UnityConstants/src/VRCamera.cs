@@ -123,7 +123,9 @@ public class VRCamera : TalteBex.CacheBehaviour
                     }
                     else
                     {
-                        isInvoke = false;
+                        // Only a release after holding clears it, so a gaze that fired stays fired.
+                        if (holdLength > 0.0f)
+                            isInvoke = false;
                         holdLength = 0.0f;
                         cursor.SetRadial(0.0f);
                     }

@@ -44,6 +44,9 @@ public class VRCameraFading : MonoBehaviour
         {
             lerp = 1.0f;
             UpdateColor();
+            // Update invokes the callback on the next frame.
+            enabled = true;
+            fade.enabled = true;
         }
         else
         {
@@ -66,6 +69,7 @@ public class VRCameraFading : MonoBehaviour
         {
             lerp = 0.0f;
             UpdateColor();
+            enabled = true;
         }
         else
         {

@@ -28,7 +28,8 @@ public class VRGameplayBulletTime : TalteBex.CacheBehaviourInstance<VRGameplayBu
 
     public void FadeIn()
     {
-        if (group.alpha == 1)
+        // The eased alpha reaches 1 before the fade does, so the fade's own value is checked.
+        if (currentLerp >= 1)
         {
             return;
         }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public static class Vibration{
 
-	public static AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-	public static AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-	public static AndroidJavaObject vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+	public static AndroidJavaClass unityPlayer = isAndroid() ? new AndroidJavaClass("com.unity3d.player.UnityPlayer") : null;
+	public static AndroidJavaObject currentActivity = isAndroid() ? unityPlayer.GetStatic<AndroidJavaObject>("currentActivity") : null;
+	public static AndroidJavaObject vibrator = isAndroid() ? currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator") : null;
 	private const long DEFAULT_VIBRATION = 200L;
 
 	public static void Vibrate()
@@ -45,7 +45,7 @@ public static class Vibration{
 
 	private static bool isAndroid()
 	{
-#if UNITY_ANDROID
+#if UNITY_ANDROID && !UNITY_EDITOR
 		return true;
 #else
 		return false;

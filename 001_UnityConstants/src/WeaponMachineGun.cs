@@ -58,9 +58,8 @@ public class WeaponMachineGun : WeaponPlayer
     public override void Reload ()
     {
         base.Reload();
-        // While the flag is false, Reload only sets it and returns; reloading needs a second call.
-        // The field starts false, so the first Reload in any mode only sets it.
-        if (isCancelShoot == false) { isCancelShoot = true; return; }
+        // During a burst, Reload only sets the flag, which cancels the burst, and returns.
+        if (isCancelShoot == false && isShooting) { isCancelShoot = true; return; }
         if (CanReload ())
         {
             if (coroutine != null) StopCoroutine (coroutine);
