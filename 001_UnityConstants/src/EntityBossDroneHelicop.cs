@@ -96,8 +96,8 @@ public class EntityBossDroneHelicop : EntityEnemy, IEntitySequence, IEntityTimeS
 
 	public override void OnEntityDead()
 	{
-		Singleton<GameplayManager>.Instance.gameplayStat.AddScore(1500);
-		Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 1500, false);
+		Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreBossHelicop);
+		Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreBossHelicop, false);
 		base.OnEntityDead();
 	}
 

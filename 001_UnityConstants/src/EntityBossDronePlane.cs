@@ -118,8 +118,8 @@ public class EntityBossDronePlane : EntityEnemy, IEntitySequence
 
 	public override void OnEntityDead()
 	{
-		Singleton<GameplayManager>.Instance.gameplayStat.AddScore(2000);
-		Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 2000, false);
+		Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreBossPlane);
+		Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreBossPlane, false);
 		base.OnEntityDead();
 	}
 

@@ -95,8 +95,8 @@ public class EntityBossTank : EntityEnemy, IEntitySequence, IEntityTimeScaled
 
     public override void OnEntityDead()
     {
-        TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(1000);
-        TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 1000, false);
+        TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreBossTank);
+        TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreBossTank, false);
         base.OnEntityDead();
     }
 

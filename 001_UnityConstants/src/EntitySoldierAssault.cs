@@ -59,26 +59,26 @@ public class EntitySoldierAssault : EntityEnemy, IEntitySequence
         {
             if (throwBomb)
             {
-                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(250);
-                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 250, true);
+                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierAssaultRifleGrenadeWeakspot);
+                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierAssaultRifleGrenadeWeakspot, true);
             }
             else
             {
-                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(200);
-                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 200, true);
+                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierAssaultRifleWeakspot);
+                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierAssaultRifleWeakspot, true);
             }
         }
         else
         {
             if (throwBomb)
             {
-                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(120);
-                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 120, false);
+                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierAssaultRifleGrenadeNormal);
+                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierAssaultRifleGrenadeNormal, false);
             }
             else
             {
-                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(100);
-                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 100, false);
+                TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierAssaultRifleNormal);
+                TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierAssaultRifleNormal, false);
             }
         }
     }

@@ -53,13 +53,13 @@ public class EntitySoldierRPG : EntityEnemy, IEntitySequence
             return;
         if (lastHit.IsWeakSpot)
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(300);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 300, true);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierRPGWeakspot);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierRPGWeakspot, true);
         }
         else
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(150);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 150, false);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierRPGNormal);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierRPGNormal, false);
         }
     }
 

@@ -62,13 +62,13 @@ public class EntitySoldierRobot : EntityEnemy, IEntitySequence
             return;
         if (lastHit.IsWeakSpot)
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(300);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 300, true);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierRobotWeakspot);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierRobotWeakspot, true);
         }
         else
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(150);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 150, false);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierRobotNormal);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierRobotNormal, false);
         }
     }
 

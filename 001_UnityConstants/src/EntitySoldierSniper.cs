@@ -51,13 +51,13 @@ public class EntitySoldierSniper : EntityEnemy, IEntitySequence
             return;
         if (lastHit.IsWeakSpot)
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(250);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 250, true);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierSniperRifleWeakspot);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierSniperRifleWeakspot, true);
         }
         else
         {
-            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(120);
-            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 120, false);
+            TalteBex.Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierSniperRifleNormal);
+            TalteBex.Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierSniperRifleNormal, false);
         }
     }
 

@@ -56,13 +56,13 @@ public class EntitySoldierSphere : EntityEnemy, IEntitySequence
         // A weak-spot kill gives 350 points, any other hit gives 200.
         if (lastHit.IsWeakSpot)
         {
-            Singleton<GameplayManager>.Instance.gameplayStat.AddScore(350);
-            Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 350, true);
+            Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierSphereWeakspot);
+            Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierSphereWeakspot, true);
         }
         else
         {
-            Singleton<GameplayManager>.Instance.gameplayStat.AddScore(200);
-            Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 200, false);
+            Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreSoldierSphereNormal);
+            Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreSoldierSphereNormal, false);
         }
     }
 

@@ -103,8 +103,8 @@ public class EntitySphere : EntityEnemy, IEntitySequence, IEntityTimeScaled
             StopCoroutine(coFace);
         // The mover is disabled so the sphere stops drifting once it is dead.
         gaussian.enabled = false;
-        Singleton<GameplayManager>.Instance.gameplayStat.AddScore(500);
-        Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, 500, false);
+        Singleton<GameplayManager>.Instance.gameplayStat.AddScore(GameScoreConstant.ScoreBossSphere);
+        Singleton<VRGameplayScoreEffect>.Instance.Show(player.transform, transform, GameScoreConstant.ScoreBossSphere, false);
         base.OnEntityDead();
     }
 

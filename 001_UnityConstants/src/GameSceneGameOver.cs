@@ -27,9 +27,7 @@ public class GameSceneGameOver : CacheBehaviour
     {
         UIGameOver.Hide(delegate
         {
-            // Build index 2 is the main menu, the same index used by the initialize and gameplay
-            // scenes.
-            StartCoroutine(AsyncLoadScene(2));
+            StartCoroutine(AsyncLoadScene(UnityConstants.Scenes.MainMenu));
         });
     }
 

@@ -202,8 +202,7 @@ public class GameSceneGameplay : CacheBehaviour
 
     public void LoadSceneMainMenu()
     {
-        // Build index 2 is the main menu.
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene(UnityConstants.Scenes.MainMenu);
     }
 
     public void LoadSceneNextGame()
