@@ -7,7 +7,6 @@ public class CalculateMath
     /// </summary>
     public static Vector2 FindRatio(int x, int y)
     {
-        Vector2 v2 = new Vector2((float)x / (float)y, 1);
-        return v2;
+        return new Vector2((float)x / y, 1);
     }
 }

@@ -18,11 +18,10 @@ public class CreditsBillboard : MonoBehaviour {
     /// UI.
     /// </summary>
     public void ActiveBillBoard() {
-        float duration = 0f;
         ui.IsActive = false;
         // This local Sequence shadows the seq field, which stays unassigned.
         Sequence seq = DOTween.Sequence();
-        seq.Insert(duration, DOTween.To((x) => group.alpha = x, 0f, 1f, 1f));
+        seq.Insert(0f, DOTween.To((x) => group.alpha = x, 0f, 1f, 1f));
         seq.Play();
     }
 }

@@ -33,8 +33,7 @@ public class EntityEnemyCannon : EntityExplosion, IEntityTimeScaled, IEntityTarg
         delay = EntityEnemyCannon.AUTO_EXPLODE_TIME;
         transform.position = _from;
         Vector3 dir = (_to - transform.position);
-        Quaternion rotation = Quaternion.LookRotation(dir);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.LookRotation(dir);
         // Enabling the component starts Update, which does the flying; Explode turns it off again.
         enabled = true;
     }

@@ -39,8 +39,7 @@ public class EntityEnemyRPG : EntityExplosion, IEntityTimeScaled, IEntityTargeta
         delay = EntityEnemyRPG.AUTO_EXPLODE_TIME;
         transform.position = _from;
         Vector3 dir = (_to - transform.position);
-        Quaternion rotation = Quaternion.LookRotation(dir);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.LookRotation(dir);
         enabled = true;
     }
 

@@ -31,9 +31,8 @@ public class EntityPlayerBlastBullet : EntityBase
     public void Launch(Vector3 _from, Vector3 _to)
     {
         transform.position = _from;
-        Vector3 rotation = _to - transform.position;
-        Quaternion rotator = Quaternion.LookRotation(rotation);
-        transform.rotation = rotator;
+        Vector3 direction = _to - transform.position;
+        transform.rotation = Quaternion.LookRotation(direction);
         Ignite();
     }
 
@@ -41,7 +40,7 @@ public class EntityPlayerBlastBullet : EntityBase
     {
         // The capsule runs from the current position to one unit along world forward, not along
         // the bullet's own direction, then sweeps LENGTH units along the aim direction.
-        hits = Physics.CapsuleCastAll(transform.position, transform.position + Vector3.forward, RADIUS, transform.forward, LENGTH, (int)collideMask);
+        hits = Physics.CapsuleCastAll(transform.position, transform.position + Vector3.forward, RADIUS, transform.forward, LENGTH, collideMask);
         for (int i = 0; i < hits.Length; i++)
         {
             var hitEvent = hits[i].transform.GetComponent<EntityHitEvent>();

@@ -38,9 +38,8 @@ public class EntityPlayerRPG : EntityExplosion
         speed = SPEED_START;
         delay = AUTO_EXPLODE_TIME;
         transform.position = _from;
-        Vector3 rotation = _to - transform.position;
-        Quaternion rotator = Quaternion.LookRotation(rotation);
-        transform.rotation = rotator;
+        Vector3 direction = _to - transform.position;
+        transform.rotation = Quaternion.LookRotation(direction);
         // Update runs only while in flight; Explode turns it off again.
         enabled = true;
     }
@@ -61,7 +60,7 @@ public class EntityPlayerRPG : EntityExplosion
         ray = new Ray(transform.position, transform.forward);
         // The cast covers exactly this frame's step, so a fast rocket cannot pass through a thin
         // collider between frames.
-        isHit = Physics.Raycast(ray, out hit, length, (int)collideMask);
+        isHit = Physics.Raycast(ray, out hit, length, collideMask);
         transform.position += transform.forward * length;
         if (isHit)
             Explode(true);

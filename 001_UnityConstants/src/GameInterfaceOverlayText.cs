@@ -78,8 +78,7 @@ public class GameInterfaceOverlayText : GameInterface
 	/// </summary>
 	private Quaternion LookRotationWithoutX(Vector3 forward)
 	{
-		Quaternion quaternion = Quaternion.LookRotation(forward, Vector3.up);
-		Vector3 euler = quaternion.eulerAngles;
+		Vector3 euler = Quaternion.LookRotation(forward, Vector3.up).eulerAngles;
 		euler.x = 0.0f;
 		return Quaternion.Euler(euler);
 	}

@@ -122,7 +122,7 @@ public class GameOptionManager : TalteBex.CacheBehaviour
         {
             if(Input.anyKeyDown)
             {
-                KeyCode pressed = (KeyCode)0;
+                KeyCode pressed = KeyCode.None;
                 // Scans every KeyCode. When several are down in the same frame, the last one in
                 // enum order wins.
                 foreach (KeyCode kcode in Enum.GetValues(typeof(KeyCode)))

@@ -19,9 +19,7 @@ public class ParticleTrailMovement : TalteBex.CacheBehaviour
 	{
 		particle.Stop();
 		transform.position = _from;
-		Vector3 look = (_to - _from);
-		Quaternion rot = Quaternion.LookRotation(look);
-		transform.rotation = rot;
+		transform.rotation = Quaternion.LookRotation(_to - _from);
 		// The target only sets the direction; a target 5 or 500 units away gives the same flight.
 		Vector3 to = transform.position + (transform.forward * 50f );
 		

@@ -219,46 +219,38 @@ public abstract class SequenceData : ScriptableObject
 
     protected EntityItem SpawnItemAssultRifle(Vector3 _position)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemAssultRifle(_position);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemAssultRifle(_position);
     }
     protected EntityItem SpawnItemAssultRifle(Vector3 _position, WeaponStat _stat)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemAssultRifle(_position, _stat);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemAssultRifle(_position, _stat);
     }
 
     protected EntityItem SpawnItemRPG(Vector3 _position)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemRPG(_position);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemRPG(_position);
     }
     protected EntityItem SpawnItemRPG(Vector3 _position, WeaponStat _stat)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemRPG(_position, _stat);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemRPG(_position, _stat);
     }
 
     protected EntityItem SpawnItemBlastGun(Vector3 _position)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemBlastGun(_position);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemBlastGun(_position);
     }
     protected EntityItem SpawnItemBlastGun(Vector3 _position, WeaponStat _stat)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemBlastGun(_position, _stat);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemBlastGun(_position, _stat);
     }
 
     protected EntityItem SpawnItemMachineGun(Vector3 _position)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemMachineGun(_position);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemMachineGun(_position);
     }
     protected EntityItem SpawnItemMachineGun(Vector3 _position, WeaponStat _stat)
     {
-        EntityItem entity = StageBaseEntity.Instance.SpawnItemMachineGun(_position, _stat);
-        return entity;
+        return StageBaseEntity.Instance.SpawnItemMachineGun(_position, _stat);
     }
 
     protected void InitializeNodeBlank(StageSequence _node)

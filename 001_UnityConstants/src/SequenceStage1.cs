@@ -287,15 +287,15 @@ public class SequenceStage1 : SequenceData
         }, false);
         _node.sequences[1].Add(0.5f, delegate
         {
-            var entity = SpawnSodierAssult(_node.listNodeAI[1], true, 1, 0.5f);
+            SpawnSodierAssult(_node.listNodeAI[1], true, 1, 0.5f);
         }, false);
         _node.sequences[1].Add(4.0f, delegate
         {
-            var entity = SpawnSodierAssult(_node.listNodeAI[2], true, 1, 0.5f);
+            SpawnSodierAssult(_node.listNodeAI[2], true, 1, 0.5f);
         }, false);
         _node.sequences[2].Add(0.0f, delegate
         {
-            var entity = SpawnSodierAssult(_node.listNodeAI[0], true, 1, 0.5f);
+            SpawnSodierAssult(_node.listNodeAI[0], true, 1, 0.5f);
         }, false);
         _node.sequences[3].Add(0.0f, delegate
         {

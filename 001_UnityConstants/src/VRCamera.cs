@@ -68,7 +68,7 @@ public class VRCamera : TalteBex.CacheBehaviour
     {
         ray = new Ray(transform.position, transform.forward);
         // Object layers only place the cursor; UI hits are handled separately in Ray.
-        isHit = Physics.Raycast(ray, out hit, length, (int)layermaskObject);
+        isHit = Physics.Raycast(ray, out hit, length, layermaskObject);
 
         if (isHit == true)
         {
@@ -83,7 +83,7 @@ public class VRCamera : TalteBex.CacheBehaviour
     void Ray()
     {
         ray = new Ray(transform.position, transform.forward);
-        isHit = Physics.Raycast(ray, out hit, length, (int)layermaskUI);
+        isHit = Physics.Raycast(ray, out hit, length, layermaskUI);
 
         if (isHit == true)
         {

@@ -89,7 +89,7 @@ public class VRGameplayAim : TalteBex.CacheBehaviour
     {
         // t of exactly 1 returns 1 because the formula alone would give 1 minus 2 to the power
         // -10, a little under 1.
-        return (t == 1f) ? 1f : -Mathf.Pow(2f, -10f * t / 1f) + 1f;
+        return (t == 1f) ? 1f : -Mathf.Pow(2f, -10f * t) + 1f;
     }
 
 }

@@ -22,8 +22,7 @@ public class VRGameplayBloodEffect : TalteBex.CacheBehaviourInstance<VRGameplayB
     /// </summary>
     public void SetBlood(Vector2 _pos, float _amount = 1)
     {
-        var _normalize = _pos.normalized;
-        currentBloodPosition = new Vector2(_normalize.x, _normalize.y);
+        currentBloodPosition = _pos.normalized;
         mask.localPosition = new Vector3(currentBloodPosition.x * imageSize.sizeDelta.x / 2, currentBloodPosition.y * imageSize.sizeDelta.y / 2, 0);
         SetEnable(true);
         alpha = _amount;

@@ -22,8 +22,7 @@ public class VRGameplayTargetEffect : TalteBex.CacheBehaviourInstance<VRGameplay
     /// </summary>
     public VRGameplayTarget Pick()
     {
-        var target = pool.Pick<VRGameplayTarget>();
-        return target;
+        return pool.Pick<VRGameplayTarget>();
     }
 
 }

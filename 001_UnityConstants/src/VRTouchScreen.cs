@@ -42,7 +42,7 @@ public class VRTouchScreen : TalteBex.CacheBehaviour
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-                isHit = Physics.Raycast(ray, out hit, length, (int)layermaskUI);
+                isHit = Physics.Raycast(ray, out hit, length, layermaskUI);
                 if (isHit == true)
                 {
                     currentHit = hit.transform;

@@ -110,12 +110,11 @@ public class WaypointPath : TalteBex.CacheBehaviour
     Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
     {
         // Standard uniform Catmull-Rom: at t=0 it gives p1 and at t=1 it gives p2.
-        Vector3 v = (0.5f * 2f * p1);
-        Vector3 v2 = 0.5f * (p2 - p0);
-        Vector3 v3 = 0.5f * (2f * p0 - 5f * p1 + 4f * p2 - p3);
-        Vector3 v4 = 0.5f * (-p0 + 3f * p1 - 3f * p2 + p3);
-        Vector3 pos = v + (v2 * t) + (v3 * t * t) + (v4 * t * t * t);
-        return pos;
+        Vector3 constantTerm = (0.5f * 2f * p1);
+        Vector3 linearTerm = 0.5f * (p2 - p0);
+        Vector3 squareTerm = 0.5f * (2f * p0 - 5f * p1 + 4f * p2 - p3);
+        Vector3 cubeTerm = 0.5f * (-p0 + 3f * p1 - 3f * p2 + p3);
+        return constantTerm + (linearTerm * t) + (squareTerm * t * t) + (cubeTerm * t * t * t);
     }
 
     int Max(int _value, int _max)
