@@ -42,8 +42,8 @@ public class EntityAIBossDronePlaneSummonHealer : EntityAI
         Vector2 insideCircle = Random.insideUnitCircle;
         // Normalising puts the target on a ring of radius 12 around the boss; an all-zero sample
         // would give a zero offset.
-        Vector3 spawnPos = new Vector3(insideCircle.x, 0, insideCircle.y).normalized * 12f;
-        entityHealer.Set(entity, TalteBex.Singleton<GameplayManager>.Instance.bulletTrail.GetCustomParticle(3), entity.transform.position, entity.transform.position + spawnPos, TalteBex.CacheBehaviourInstance<StageCustomEntity>.Instance.customPosition[0].position, 500f, 5f, 500f);
+        Vector3 moveInOffset = new Vector3(insideCircle.x, 0, insideCircle.y).normalized * 12f;
+        entityHealer.Set(entity, TalteBex.Singleton<GameplayManager>.Instance.bulletTrail.GetCustomParticle(3), entity.transform.position, entity.transform.position + moveInOffset, TalteBex.CacheBehaviourInstance<StageCustomEntity>.Instance.customPosition[0].position, 500f, 5f, 500f);
         entityHealer.onSpawn = delegate ()
         {
             TalteBex.Singleton<GameplayManager>.Instance.stage.stageEvent.ActiveEntitySequence(entityHealer);

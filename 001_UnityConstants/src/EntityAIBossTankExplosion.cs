@@ -32,8 +32,8 @@ public class EntityAIBossTankExplosion : EntityAI
             soundSwitch = !soundSwitch;
             yield return new WaitForSeconds(rand);
         }
-        Vector3 randomExplosionPosition1 = (Random.insideUnitSphere * 5f) + new Vector3(0f, 2f, 0f);
-        GameplayManager.Instance.bulletTrail.ExplosionMissile(entity.transform.position + randomExplosionPosition1);
+        Vector3 finalExplosionPosition = (Random.insideUnitSphere * 5f) + new Vector3(0f, 2f, 0f);
+        GameplayManager.Instance.bulletTrail.ExplosionMissile(entity.transform.position + finalExplosionPosition);
         entity.PlaySound(entity.audioClips[6], soundSwitch ? 0 : 1);
         soundSwitch = !soundSwitch;
         // Waits for whatever remains of the budget, so the whole chain lasts about DEAD_DELAY

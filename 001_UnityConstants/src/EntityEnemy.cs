@@ -96,10 +96,10 @@ public class EntityEnemy : EntityLiving
 		sightRay = new Ray(sightTransform.position, sightTransform.forward);
 		if (Physics.Raycast(sightRay, out sightHit, SIGHT_DISTANCE, sightMask))
 		{
-			EntityHitEvent entity = sightHit.transform.GetComponent<EntityHitEvent>();
+			EntityHitEvent hitEvent = sightHit.transform.GetComponent<EntityHitEvent>();
 			// Requires a hit-event component on the hit collider's transform that points back to
 			// the target creature.
-			if (entity != null && entity.entity == _target)
+			if (hitEvent != null && hitEvent.entity == _target)
 				return true;
 		}
 		return false;

@@ -31,16 +31,16 @@ public class EntityExplosion : EntityCreature
 		explodeHits = Physics.SphereCastAll(transform.position, radius, Vector3.forward, 0, explodeMask);
 		for (int i = 0; i < explodeHits.Length; i++)
 		{
-			EntityHitEvent entity = explodeHits[i].transform.GetComponent<EntityHitEvent>();
+			EntityHitEvent hitEvent = explodeHits[i].transform.GetComponent<EntityHitEvent>();
 			// The source of the explosion is skipped, and so are dead targets.
-			if (entity != null && entity.entity != this)
+			if (hitEvent != null && hitEvent.entity != this)
 			{
-				if (entity.entity.IsDead)
+				if (hitEvent.entity.IsDead)
 					continue;
 				// Only body zones take blast damage, which prevents a creature with several
 				// colliders from being hit once per zone.
-				if (entity.IsBody)
-					entity.DealDamage(_entity, _weapon);
+				if (hitEvent.IsBody)
+					hitEvent.DealDamage(_entity, _weapon);
 			}
 		}
 	}

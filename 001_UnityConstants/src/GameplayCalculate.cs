@@ -22,13 +22,13 @@ public static class GameplayCalculate
 		if (_distance < _cap * 2.0f)
 		{
 			// half speed for two ways
-			float t = _distance / 2f;
-			float s = _speed * (_distance / (_cap * 2.0f));
-            if (_current < t)
+			float halfDistance = _distance / 2f;
+			float peakSpeed = _speed * (_distance / (_cap * 2.0f));
+            if (_current < halfDistance)
 			{
-				return Easing.QuintEaseOut(_current, 0.0f, 1.0f, t) * s;
+				return Easing.QuintEaseOut(_current, 0.0f, 1.0f, halfDistance) * peakSpeed;
 			}
-			return (1.0f - Easing.QuintEaseIn(_current - t, 0.0f, 1.0f, t)) * s;
+			return (1.0f - Easing.QuintEaseIn(_current - halfDistance, 0.0f, 1.0f, halfDistance)) * peakSpeed;
 		}
 		if (_current < _cap)
 		{

@@ -33,11 +33,11 @@ public class LogText : TalteBex.CacheBehaviour
     /// </summary>
     void UpdateText()
     {
-        string _text = string.Empty;
+        string text = string.Empty;
         foreach (var s in str)
         {
-            _text += s + "\n";
+            text += s + "\n";
         }
-        textRender.text = _text;
+        textRender.text = text;
     }
 }

@@ -16,14 +16,14 @@ public class ParticleHealthEffect : CacheBehaviour
     {
         // Smoke rises as health falls: at 25% health, t is 0.75, giving 1 + 0.75 × 6 = 5.5 with
         // the default values.
-        float rate = Lerp(smokeMin, smokeMax, Clamp01(1f - _healthPercent));
-        var emission = smoke.emission;
-        emission.rate = new ParticleSystem.MinMaxCurve(rate);
+        float smokeRate = Lerp(smokeMin, smokeMax, Clamp01(1f - _healthPercent));
+        var smokeEmission = smoke.emission;
+        smokeEmission.rate = new ParticleSystem.MinMaxCurve(smokeRate);
         smoke.Play();
 
-        float rate2 = Lerp(fireMin, fireMax, Clamp01(1f - _healthPercent));
-        var emission2 = fire.emission;
-        emission2.rate = new ParticleSystem.MinMaxCurve(rate2);
+        float fireRate = Lerp(fireMin, fireMax, Clamp01(1f - _healthPercent));
+        var fireEmission = fire.emission;
+        fireEmission.rate = new ParticleSystem.MinMaxCurve(fireRate);
         fire.Play();
 
         // Sparks show only below half health.

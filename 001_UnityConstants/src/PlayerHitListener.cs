@@ -41,12 +41,12 @@ public class PlayerHitListener : MonoBehaviour {
     /// </summary>
     public Vector2 CalculateBloodPos() {
 
-        Vector3 V = cam.WorldToScreenPoint(hitListener.position);
-        Vector3 W = cam.WorldToScreenPoint(hitHead.position);
+        Vector3 listenerPoint = cam.WorldToScreenPoint(hitListener.position);
+        Vector3 headPoint = cam.WorldToScreenPoint(hitHead.position);
 
-        V = V - W;
+        listenerPoint = listenerPoint - headPoint;
 
-        return new Vector2(V.x, V.y);
+        return new Vector2(listenerPoint.x, listenerPoint.y);
 
     }
 

@@ -48,7 +48,7 @@ public class SequenceStage2 : SequenceData
         InitializeNodeBlank(_stageManager.stageSequences[20]);                  //// 20
         InitializeNode21(_stageManager.stageSequences[21]);                     //// 21
         InitializeNodeBlank(_stageManager.stageSequences[22]);                  //// 22
-        InitializeNodeNode23(_stageManager.stageSequences[23]);                 //// 23
+        InitializeNode23(_stageManager.stageSequences[23]);                 //// 23
         InitializeNode24(_stageManager.stageSequences[24]);                     //// 24
         InitializeNode25(_stageManager.stageSequences[25]);                     //// 25
         InitializeNodeBlank(_stageManager.stageSequences[26]);                  //// 26
@@ -79,12 +79,12 @@ public class SequenceStage2 : SequenceData
         // action 2
         _seq.sequences[1].Add(0.0f, delegate
         {
-            var _soldier = SpawnSodierAssult(_seq.listNodeAI[6]);
+            var soldier = SpawnSodierAssult(_seq.listNodeAI[6]);
             // The drop handler captures the soldier and reads its position when it dies, so the
             // item lands where the soldier fell, not where it spawned.
-            _soldier.onDead += delegate
+            soldier.onDead += delegate
             {
-                SpawnItemAssultRifle(_soldier.transform.position);
+                SpawnItemAssultRifle(soldier.transform.position);
             };
         }, false);
         // action 3
@@ -138,10 +138,10 @@ public class SequenceStage2 : SequenceData
         }, false);
         _seq.sequences[0].Add(2.5f, delegate
         {
-            var _soldier = SpawnSodierAssult(_seq.listNodeAI[4]);
-            _soldier.onDead += delegate
+            var soldier = SpawnSodierAssult(_seq.listNodeAI[4]);
+            soldier.onDead += delegate
             {
-                SpawnItemAssultRifle(_soldier.transform.position);
+                SpawnItemAssultRifle(soldier.transform.position);
             };
         }, false);
         // action 2
@@ -990,7 +990,7 @@ public class SequenceStage2 : SequenceData
     /// <summary>
     /// Main - 23
     /// </summary>
-    private void InitializeNodeNode23(StageSequence _seq)
+    private void InitializeNode23(StageSequence _seq)
     {
         // Every enemy in this node is a sphere soldier. Only the one at 8 in action 2 drops the
         // machine gun.
@@ -1518,8 +1518,8 @@ public class SequenceStage2 : SequenceData
             GameplayManager.Instance.BossAppear();
             // Slot 2 of the stage's custom entities must hold a prefab with an EntityBossTank
             // component. If it does not, GetComponent returns null and the lines below fail.
-            var entityNew = CacheBehaviourInstance<StageCustomEntity>.Instance.customEntity[2];
-            var entity = GameObject.Instantiate(entityNew).GetComponent<EntityBossTank>();
+            var prefab = CacheBehaviourInstance<StageCustomEntity>.Instance.customEntity[2];
+            var entity = GameObject.Instantiate(prefab).GetComponent<EntityBossTank>();
             // The health bar listens to the boss from the moment it is created, but it is only
             // shown once onSpawn runs.
             CacheBehaviourInstance<VRGameplayBossHealthEffect>.Instance.SetListener(entity);

@@ -25,7 +25,7 @@ public class VRCameraCursor : TalteBex.CacheBehaviour
     Image               radialImage = null;
 
     float       lerp;
-    bool        showDot = false;
+    bool        showCircle = false;
     Vector3     rootScale;
     Quaternion  rootRotation;
     
@@ -44,14 +44,12 @@ public class VRCameraCursor : TalteBex.CacheBehaviour
 
     public void SwitchDot()
     {
-        // The names are inverted: showDot false grows the dot and shows the dot; true shrinks it
-        // and shows the circle.
-        showDot = false;
+        showCircle = false;
     }
 
     public void SwitchCircle()
     {
-        showDot = true;
+        showCircle = true;
     }
 
     public void SetRadial(float percent)
@@ -74,7 +72,7 @@ public class VRCameraCursor : TalteBex.CacheBehaviour
 
     public void UpdateCursorState()
     {
-        if (showDot == false)
+        if (showCircle == false)
         {
             // swapSpeed is the seconds a full swap takes; 2.0 means the scale moves 0.5 per
             // second. It must not be zero.

@@ -90,11 +90,11 @@ public class WeaponBlastGun : WeaponPlayer
         }
         else
         {
-            // Example: MaxAmmo 4, Ammo 1, Magazine 2: _ammo 3, Magazine -1, so Ammo ends at 3 and
+            // Example: MaxAmmo 4, Ammo 1, Magazine 2: takeAmmo 3, Magazine -1, so Ammo ends at 3 and
             // Magazine at 0.
-            int _ammo = stat.MaxAmmo - stat.Ammo;
+            int takeAmmo = stat.MaxAmmo - stat.Ammo;
             stat.Ammo = stat.MaxAmmo;
-            stat.Magazine -= _ammo;
+            stat.Magazine -= takeAmmo;
             if (stat.Magazine < 0) 
             {
                 stat.Ammo += stat.Magazine;

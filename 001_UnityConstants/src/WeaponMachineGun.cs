@@ -152,11 +152,11 @@ public class WeaponMachineGun : WeaponPlayer
         }
         else
         {
-            // Example: MaxAmmo 120, Ammo 30, Magazine 50: _ammo 90, Magazine -40, so Ammo ends at
+            // Example: MaxAmmo 120, Ammo 30, Magazine 50: takeAmmo 90, Magazine -40, so Ammo ends at
             // 80 and Magazine at 0.
-            int _ammo = stat.MaxAmmo - stat.Ammo;
+            int takeAmmo = stat.MaxAmmo - stat.Ammo;
             stat.Ammo = stat.MaxAmmo;
-            stat.Magazine -= _ammo;
+            stat.Magazine -= takeAmmo;
             if (stat.Magazine < 0) 
             {
                 stat.Ammo += stat.Magazine;

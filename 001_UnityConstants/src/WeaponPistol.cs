@@ -86,11 +86,11 @@ public class WeaponPistol : WeaponPlayer
         }
         else
         {
-            // Example: MaxAmmo 10, Ammo 3, Magazine 4: _ammo 7, Magazine -3, so Ammo ends at 7 and
+            // Example: MaxAmmo 10, Ammo 3, Magazine 4: takeAmmo 7, Magazine -3, so Ammo ends at 7 and
             // Magazine at 0.
-            int _ammo = stat.MaxAmmo - stat.Ammo;
+            int takeAmmo = stat.MaxAmmo - stat.Ammo;
             stat.Ammo = stat.MaxAmmo;
-            stat.Magazine -= _ammo;
+            stat.Magazine -= takeAmmo;
             if (stat.Magazine < 0) 
             {
                 stat.Ammo += stat.Magazine;
