@@ -348,9 +348,8 @@ public class EntityAIBossDroneHelicopGatling : EntityAI
 			player.DealDamage(entity, weapon[1], 1f);
 			weapon[0].muzzle.Play();
 			weapon[1].muzzle.Play();
-			// ROUND_DELAY doubles as the scatter radius of the bullet trail around the player.
-			Singleton<GameplayManager>.Instance.bulletTrail.ShootEnemyBullet(weapon[0].front.position, BulletTrailManager.RandomInCircle(player.transform.position, ROUND_DELAY), 0.2f, 0.2f);
-			Singleton<GameplayManager>.Instance.bulletTrail.ShootEnemyBullet(weapon[1].front.position, BulletTrailManager.RandomInCircle(player.transform.position, ROUND_DELAY), 0.2f, 0.2f);
+			Singleton<GameplayManager>.Instance.bulletTrail.ShootEnemyBullet(weapon[0].front.position, BulletTrailManager.RandomInCircle(player.transform.position, 0.1f), 0.2f, 0.2f);
+			Singleton<GameplayManager>.Instance.bulletTrail.ShootEnemyBullet(weapon[1].front.position, BulletTrailManager.RandomInCircle(player.transform.position, 0.1f), 0.2f, 0.2f);
 			yield return new WaitForSeconds(ROUND_DELAY);
 		}
 		yield break;

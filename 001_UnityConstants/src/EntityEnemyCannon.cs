@@ -23,8 +23,7 @@ public class EntityEnemyCannon : EntityExplosion, IEntityTimeScaled, IEntityTarg
 
     public override EntityStat DefaultEntityStat()
     {
-        // Health equals SPEED by sharing the constant; both are 10.
-        return new EntityStat(EntityEnemyCannon.SPEED, 0f);
+        return new EntityStat(10f, 0f);
     }
 
     public void Launch(Vector3 _from, Vector3 _to)

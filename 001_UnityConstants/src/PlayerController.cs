@@ -178,7 +178,7 @@ public class PlayerController : EntityPlayer
         {
             // Moves toward half a metre down. The step is frame-rate dependent, and at 20 per
             // second most of the distance is covered in about a tenth of a second.
-            this.duckTransform.localPosition = Vector3.Lerp(this.duckTransform.localPosition, Vector3.down * 0.5f, DUCK_SPEED * Time.deltaTime);
+            this.duckTransform.localPosition = Vector3.Lerp(this.duckTransform.localPosition, Vector3.down * DUCK_LENGTH, DUCK_SPEED * Time.deltaTime);
         }
         else
         {

@@ -64,12 +64,12 @@ public class VRGameplayAim : TalteBex.CacheBehaviour
             lerp += Time.unscaledDeltaTime / HIT_MARK_SEC;
             // Scale grows from 0 toward HIT_MARK_SIZE along an exponential ease-out while alpha
             // fades linearly; at lerp 0.1 the ease gives about 0.5, so scale is about 2.
-            hitMark.localScale = vectorOne * EaseOutExpo(lerp) * 4;
+            hitMark.localScale = vectorOne * EaseOutExpo(lerp) * HIT_MARK_SIZE;
             hitMarkGroup.alpha = 1 - lerp;
             yield return null;
         }
         // The loop can overshoot lerp past 1, so the end state is set exactly here.
-        hitMark.localScale = vectorOne * 4;
+        hitMark.localScale = vectorOne * HIT_MARK_SIZE;
         hitMarkGroup.alpha = 0;
     }
 

@@ -113,7 +113,7 @@ public class WeaponAssaultRifle : WeaponPlayer
 
         if (IsOutOfAmmo() == true)
         {
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(OUT_OF_AMMO_DELAY);
             OnOutOfAmmo();
         }
     }
@@ -156,7 +156,7 @@ public class WeaponAssaultRifle : WeaponPlayer
         
         if (IsOutOfAmmo() == true)
         {
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(OUT_OF_AMMO_DELAY);
             OnOutOfAmmo();
         }
     }
