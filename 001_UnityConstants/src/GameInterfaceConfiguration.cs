@@ -107,9 +107,8 @@ public class GameInterfaceConfiguration : GameInterface
 		uiSequence.AppendCallback(delegate()
 		{
 			SetButton(true);
-			// Controller buttons are refreshed again once input is enabled, presumably because
-			// SetButton(true) can change their active state, so each mode's own button is disabled
-			// again.
+			// SetButton(true) turns on every button, the current mode's own one too, so the
+			// controller buttons are refreshed again to turn that one off.
 			LoadControllerSettings();
 			if (_callback != null)
 				_callback.Invoke();

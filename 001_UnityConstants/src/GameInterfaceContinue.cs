@@ -72,8 +72,8 @@ public class GameInterfaceContinue : GameInterface
 		groupNo.alpha = 0f;
 		groupNoLight.alpha = 0f;
 		groupNoBackground.alpha = 0f;
-		// Start positions are offset by 32 on x; PlayTextEffect is passed -32, presumably to slide
-		// each text back by that amount while its light sweeps across.
+		// Start positions are offset by 32 on x; PlayTextEffect is passed -32, so each text slides
+		// back by that amount while its light sweeps across.
 		transformHeader.localPosition = new Vector3(32f, 256f, 0f);
 		transformHeaderLight.localPosition = new Vector3(-460f, 12f, 0f);
 		transformYes.localPosition = new Vector3(32f, 72f, 0f);

@@ -590,6 +590,4 @@ public class SequenceStage1 : SequenceData
         // With one sequence the node sorts it directly instead of calling SortSequence.
         _node.sequences[0].Sort();
     }
-
-    static Action oo;
 }

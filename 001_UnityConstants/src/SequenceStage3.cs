@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class SequenceStage3 : SequenceData
 {
-    private static Action pa, pb, pc, pd;
-
     public SequenceStage3() { }
 
 
@@ -116,8 +114,7 @@ public class SequenceStage3 : SequenceData
         _seq.sequences[0].Add(14, () => SpawnSodierSniper(_seq.listNodeAI[6], true, 3F));
         _seq.sequences[0].Add(16, () =>
         {
-            // The extra true argument appears on only some assault soldiers. Its meaning is not
-            // defined in this file.
+            // The last true is _throwBomb: this soldier also throws bombs.
             var entity = SpawnSodierAssult(_seq.listNodeAI[3], true, 1F, 0.5f, true);
             entity.onDead += () => SpawnItemAssultRifle(entity.transform.position);
         });
@@ -333,10 +330,9 @@ public class SequenceStage3 : SequenceData
         // picked up meanwhile is kept.
         _seq.sequences[4].Add(0, () =>
         {
-            // The local named player holds the player's weapon component, not the player itself.
-            var player = GameplayManager.Instance.player.playerWeapon;
-            if (player.currentWeapon == player.MachineGun.weapon)
-                player.SetWeapon(player.Pistol.weapon);
+            var playerWeapon = GameplayManager.Instance.player.playerWeapon;
+            if (playerWeapon.currentWeapon == playerWeapon.MachineGun.weapon)
+                playerWeapon.SetWeapon(playerWeapon.Pistol.weapon);
         });
         SortSequence(_seq.sequences);
     }
@@ -445,9 +441,9 @@ public class SequenceStage3 : SequenceData
         // only if it is still in hand.
         _seq.sequences[4].Add(0, () =>
         {
-            var player = GameplayManager.Instance.player.playerWeapon;
-            if (player.currentWeapon == player.MachineGun.weapon)
-                player.SetWeapon(player.Pistol.weapon);
+            var playerWeapon = GameplayManager.Instance.player.playerWeapon;
+            if (playerWeapon.currentWeapon == playerWeapon.MachineGun.weapon)
+                playerWeapon.SetWeapon(playerWeapon.Pistol.weapon);
         });
         SortSequence(_seq.sequences);
     }
@@ -594,9 +590,9 @@ public class SequenceStage3 : SequenceData
         // dropped in sub-sequence 5 and swaps to the pistol only if that gun is held.
         _seq.sequences[7].Add(0, () =>
         {
-            var player = GameplayManager.Instance.player.playerWeapon;
-            if (player.currentWeapon == player.MachineGun.weapon)
-                player.SetWeapon(player.Pistol.weapon);
+            var playerWeapon = GameplayManager.Instance.player.playerWeapon;
+            if (playerWeapon.currentWeapon == playerWeapon.MachineGun.weapon)
+                playerWeapon.SetWeapon(playerWeapon.Pistol.weapon);
         });
         SortSequence(_seq.sequences);
     }
